@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class exit : MonoBehaviour {
+
+    public void Exit()
+    {
+        Application.Quit();
+    }
+}
