@@ -55,7 +55,7 @@ public class UIController : MonoBehaviour {
 			UpdateHealthBar();
 			UpdateHealth = false;
 		}
-         if (Input.GetKey(KeyCode.Return))
+         if (Input.GetKeyDown(KeyCode.Return) && Level_Start.activeSelf)
         {
             Btn_Start();
 

@@ -128,7 +128,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key) => Engine.Held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Engine.Held.Contains(key) && !Engine.HeldBefore.Contains(key);
     }
 
     public static class PlayerPrefs
@@ -153,7 +153,7 @@ namespace UnityEngine
         internal const BindingFlags AnyMember = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         public static readonly List<(string name, Action build)> Scenes = new List<(string, Action)>();
         public static readonly List<GameObject> Objects = new List<GameObject>();
-        public static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
+        public static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>(), HeldBefore = new HashSet<KeyCode>();
         public static int SceneIndex;
         public static double Now;
         public static bool Quitting;
@@ -189,6 +189,8 @@ namespace UnityEngine
             }
             foreach (var r in routines.ToList())
                 if (routines.Contains(r) && frames > r.frame && Now >= r.until - 1e-4) Step(r);
+            HeldBefore.Clear();
+            HeldBefore.UnionWith(Held);
             Held.Clear();
             if (pending != null && pending.progress >= 0.9f) Load(pending.sceneIndex);
         }

@@ -166,11 +166,13 @@ public class JobTests
     {
         Engine.Load(1);
         Time.timeScale = 0;
-        Do("key Return");
+        Do("key Return", "key Return");
         Assert.Equal(1, Time.timeScale);
         Shows("StartPanel", "Panel_Anim");
         Do("wait 1");
         Shows("Gameplay", "StartPanel Intro");
+        Do("click Btn_Pause", "key Return");
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
