@@ -90,19 +90,19 @@ public class GameManager : MonoBehaviour {
     {
         WoodCount += num;
         // Saved on every change, under the same key that Awake reads.
-        PlayerPrefs.SetInt("WoodCount", (int)WoodCount);
+        PlayerPrefs.SetInt("WoodCount", WoodCount);
         UC.WoodText.text = WoodCount.ToString();
     }
     public static void Stone(int num)
     {
         StoneCount += num;
-        PlayerPrefs.SetInt("StoneCount", (int)StoneCount);
+        PlayerPrefs.SetInt("StoneCount", StoneCount);
         UC.StoneText.text = StoneCount.ToString();
     }
     public static void Food(int num)
     {
         FoodCount += num;
-        PlayerPrefs.SetInt("FoodCount", (int)FoodCount);
+        PlayerPrefs.SetInt("FoodCount", FoodCount);
         UC.FoodText.text = FoodCount.ToString();
     }
 

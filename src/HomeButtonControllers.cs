@@ -49,7 +49,7 @@ public class HomeButtonControllers : MonoBehaviour {
     {
         if (bartrue)
         {
-            AsyncProgress.text = (int)(async.progress * 100) + "%".ToString();
+            AsyncProgress.text = (int)(async.progress * 100) + "%";
             LoadImage.fillAmount = async.progress;
         }
     }

@@ -48,7 +48,7 @@ public class UIController : MonoBehaviour {
         // yield at once, so async is set before this reads it. A progress of 0.45 shows "45%".
         if (bartrue)
         {
-            AsyncProgress.text = (int)(async.progress * 100) + "%".ToString();
+            AsyncProgress.text = (int)(async.progress * 100) + "%";
             AsyncImage.fillAmount = async.progress;
         }	
 		if (UpdateHealth) {
